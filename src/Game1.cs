@@ -14,40 +14,6 @@ using System.Xml.Serialization;
 
 namespace LightsOff
 {
-    public enum Menus
-    {
-        MENU_MAIN,
-        MENU_OPTIONS,
-        MENU_HELP,
-        MENU_DIFFICULTYSELECT,
-        MENU_POSTGAMESCREEN,
-        MENU_POSTTIMEATTACKSCREEN,
-        MENU_PAUSE,
-        MENU_CONFIRMBACKTOMAIN,
-        MENU_CONFIRMEXIT
-    };
-
-    public enum GameState
-    {
-        GAMESTATE_SPLASH,
-        GAMESTATE_MAINMENU,
-        GAMESTATE_OPTIONS,
-        GAMESTATE_HELP,
-        GAMESTATE_HELPNORMAL,
-        GAMESTATE_HELPTIMEATTACK,
-        GAMESTATE_CREDITS,
-        GAMESTATE_DIFFICULTYSELECT,
-        GAMESTATE_LEVELSELECT,
-        GAMESTATE_POSTGAMESCREEN,
-        GAMESTATE_POSTTIMEATTACKSCREEN,
-        GAMESTATE_STANDARDGAME,
-        GAMESTATE_TIMEATTACKGAME,
-        GAMESTATE_PAUSED,
-        GAMESTATE_CONFIRMBACKTOMAIN,
-        GAMESTATE_CONFIRMEXIT,
-        GAMESTATE_UPSELL
-    };
-
     public class Game1 : Microsoft.Xna.Framework.Game
     {
         public const int NUM_LEVELS = 250;
@@ -1508,8 +1474,7 @@ namespace LightsOff
                 }
             }
 
-            // The pause menu adjusts volume only with the thumbstick, not the D-pad.
-            if (isKeyPressed(Buttons.LeftThumbstickRight, gameTime))
+            if (isKeyPressed(Buttons.LeftThumbstickRight, gameTime) || isKeyPressed(Buttons.DPadRight, gameTime))
             {
                 switch (menus[curMenu].curMenuItem)
                 {
@@ -1532,7 +1497,7 @@ namespace LightsOff
                 }
             }
 
-            if (isKeyPressed(Buttons.LeftThumbstickLeft, gameTime))
+            if (isKeyPressed(Buttons.LeftThumbstickLeft, gameTime) || isKeyPressed(Buttons.DPadLeft, gameTime))
             {
                 switch (menus[curMenu].curMenuItem)
                 {
@@ -1597,13 +1562,14 @@ namespace LightsOff
                             }
                         }
                         break;
-                    // Retry reloads the same level directly, for the same reason. The music keeps
-                    // playing: it was stopped when the post-game screen opened and is not
-                    // restarted here.
+                    // Retry reloads the same level directly, for the same reason, and starts the
+                    // music again as Next Level does: it was stopped when the post-game screen opened.
                     case 1:
                         moves = 0;
                         moveList = new List<Point>();
                         loadLevel((int)difficulty, currentLevel);
+                        playMusic(standardMusic);
+                        menuMusicPlaying = false;
                         setNextState(GameState.GAMESTATE_STANDARDGAME);
                         break;
                 }
@@ -1619,6 +1585,7 @@ namespace LightsOff
                 switch (menus[curMenu].curMenuItem)
                 {
                     case 0:
+                        gameStartTime = gameTime.TotalRealTime;
                         newGame = true;
                         setNextState(GameState.GAMESTATE_TIMEATTACKGAME);
                         break;
@@ -1765,7 +1732,7 @@ namespace LightsOff
             }
         }
 
-        public void flipLight(bool[,] grid, int x, int y)
+        public static void flipLight(bool[,] grid, int x, int y)
         {
             grid[x, y] = !grid[x, y];
         }
@@ -1774,7 +1741,7 @@ namespace LightsOff
         /// Toggles the chosen cell and up to four direct neighbours. Cells on the edge or in a
         /// corner flip only the neighbours that exist, so a corner press changes just 3 cells.
         /// </summary>
-        public void flipCross(bool[,] grid, int x, int y)
+        public static void flipCross(bool[,] grid, int x, int y)
         {
             flipLight(grid, x, y);
 
@@ -1804,7 +1771,7 @@ namespace LightsOff
             spriteBatch.DrawString(
                 font,
                 "[Press any button to begin]",
-                new Vector2((float)(screenX + halfScreenWidth - font.MeasureString("[Press any key to begin]").X / 2),
+                new Vector2((float)(screenX + halfScreenWidth - font.MeasureString("[Press any button to begin]").X / 2),
                 (float)(screenY + halfScreenHeight)),
                 Color.White);
         }
@@ -2043,7 +2010,7 @@ namespace LightsOff
             spriteBatch.DrawString(
                 font,
                 "High Score: " + bestTimeAttackScore[(int)difficulty],
-                new Vector2((float)(screenX + halfScreenWidth - ((int)font.MeasureString("Best Score: " + bestTimeAttackScore[(int)difficulty]).X / 2)),
+                new Vector2((float)(screenX + halfScreenWidth - ((int)font.MeasureString("High Score: " + bestTimeAttackScore[(int)difficulty]).X / 2)),
                 (float)(screenY + halfScreenHeight - (pauseframe.Height / 2) + font.LineSpacing + 10)),
                 Color.White);
 

@@ -194,7 +194,7 @@ namespace LightsOff
                 {
                     // Right-hand side is the flip each cell needs: goal 0 on a lit cell gives
                     // modulate(-1) = 1.
-                    mat[j * colcount + i][n] = modulate(goal - cells[i][j]);
+                    mat[j * colcount + i][n] = modulate(goal - cells[j][i]);
                 }
             }
 

@@ -1,0 +1,12 @@
+namespace LightsOff
+{
+    public class MenuItem
+    {
+        public string text;
+
+        public MenuItem(string text)
+        {
+            this.text = text;
+        }
+    }
+}
