@@ -93,7 +93,7 @@ namespace Microsoft.Xna.Framework.Input
 
         public GamePadTriggers Triggers
         {
-            get { return new GamePadTriggers { Left = axis(Input.Buttons.LeftTrigger, null), Right = axis(Input.Buttons.RightTrigger, null) }; }
+            get { return new GamePadTriggers { Left = IsButtonDown(Input.Buttons.LeftTrigger) ? 1 : 0, Right = IsButtonDown(Input.Buttons.RightTrigger) ? 1 : 0 }; }
         }
 
         public GamePadThumbSticks ThumbSticks
@@ -118,9 +118,9 @@ namespace Microsoft.Xna.Framework.Input
             return !IsButtonDown(button);
         }
 
-        float axis(Buttons plus, Buttons? minus)
+        float axis(Buttons plus, Buttons minus)
         {
-            return (IsButtonDown(plus) ? 1 : 0) - (minus != null && IsButtonDown(minus.Value) ? 1 : 0);
+            return (IsButtonDown(plus) ? 1 : 0) - (IsButtonDown(minus) ? 1 : 0);
         }
     }
 

@@ -67,6 +67,26 @@ namespace LightsOff.Tests
         }
 
         /// <summary>
+        /// Types the start lines, then solves each board on the screen through the pad until a
+        /// screen shows the given text, then types the after lines.
+        /// </summary>
+        public static List<string> solveUntil(string[] start, string until, params string[] after)
+        {
+            Queue<string> lines = new Queue<string>(start);
+            bool done = false;
+
+            return run(screen =>
+            {
+                if (lines.Count == 0 && !done)
+                {
+                    done = screen.Contains(until);
+                    lines = done ? new Queue<string>(after) : solve(screen);
+                }
+                return lines.Count > 0 ? lines.Dequeue() : null;
+            });
+        }
+
+        /// <summary>
         /// The board on a screen, [x, y] as the game holds it, and where the cursor is.
         /// </summary>
         public static bool[,] board(string screen, out int cursorX, out int cursorY)

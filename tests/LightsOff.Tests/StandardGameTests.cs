@@ -11,33 +11,10 @@ namespace LightsOff.Tests
         /// </summary>
         static readonly string[] easyLevel0 = { "A", "A", "A", "A" };
 
-        /// <summary>
-        /// Plays easy level 0, solves it through the pad, then types the given lines.
-        /// </summary>
-        static List<string> winLevel0Then(params string[] after)
-        {
-            Queue<string> lines = new Queue<string>(easyLevel0);
-            bool solved = false;
-
-            return Play.run(screen =>
-            {
-                if (lines.Count == 0 && !solved)
-                {
-                    lines = Play.solve(screen);
-                    foreach (string line in after)
-                    {
-                        lines.Enqueue(line);
-                    }
-                    solved = true;
-                }
-                return lines.Count > 0 ? lines.Dequeue() : null;
-            });
-        }
-
         [Fact]
         public void solvedLevelCongratulatesAndIsListedWithItsBestScore()
         {
-            var screens = winLevel0Then("A", "Start", "DPadDown", "DPadDown", "A");
+            var screens = Play.solveUntil(easyLevel0, "Congratulations!", "A", "Start", "DPadDown", "DPadDown", "A");
             string won = screens.First(screen => screen.Contains("Congratulations!"));
             int moves = Play.number(won, "Moves: ");
 
@@ -50,7 +27,7 @@ namespace LightsOff.Tests
         [Fact]
         public void retryPlaysTheStandardTrackAgain()
         {
-            var screens = winLevel0Then("DPadDown", "A");
+            var screens = Play.solveUntil(easyLevel0, "Congratulations!", "DPadDown", "A");
 
             Assert.Contains("Song stopped: OneSlyMove", screens[screens.Count - 3]);
             Assert.Contains("Song: OneSlyMove", screens.Last());

@@ -19,33 +19,6 @@ namespace LightsOff.Tests
             return new TimeSpan(0, int.Parse(match.Groups[1].Value), int.Parse(match.Groups[2].Value));
         }
 
-        /// <summary>
-        /// Starts an easy run, then solves puzzles through the pad until the screen shows the given
-        /// level, then types the given lines.
-        /// </summary>
-        static List<string> solveUntil(string level, params string[] after)
-        {
-            Queue<string> lines = new Queue<string>(easyRun);
-            bool done = false;
-
-            return Play.run(screen =>
-            {
-                if (lines.Count == 0 && !done)
-                {
-                    if (screen.Contains(level) || !screen.Contains("Time: "))
-                    {
-                        lines = new Queue<string>(after);
-                        done = true;
-                    }
-                    else
-                    {
-                        lines = Play.solve(screen);
-                    }
-                }
-                return lines.Count > 0 ? lines.Dequeue() : null;
-            });
-        }
-
         [Fact]
         public void playAgainStartsAFullRun()
         {
@@ -61,7 +34,7 @@ namespace LightsOff.Tests
         [Fact]
         public void solvedPuzzleGivesTimeAndSkipCostsTenSeconds()
         {
-            var screens = solveUntil("Level: 1", "DPadRight", "X", "wait 400", "DPadDown", "A");
+            var screens = Play.solveUntil(easyRun, "Level: 1", "DPadRight", "X", "wait 400", "DPadDown", "A");
             int solved = screens.FindIndex(screen => screen.Contains("Level: 1"));
 
             Assert.NotEqual(Play.board(screens[solved - 1]), Play.board(screens[solved]));
@@ -77,7 +50,7 @@ namespace LightsOff.Tests
         [Fact]
         public void trialEndsAtTheFifthSolvedPuzzle()
         {
-            var screens = solveUntil("Level: 5");
+            var screens = Play.solveUntil(easyRun, "[lightsoffupsell]");
 
             Assert.Contains("Level: 4", screens[screens.Count - 2]);
             Assert.Contains("[lightsoffupsell]", screens.Last());
