@@ -14,7 +14,7 @@ namespace LightsOff
         public static byte[,] normalLevels;
         public static byte[,] hardLevels;
         /// <summary>
-        /// The Solver's move count for each level, indexed by (int)Difficulty and level.
+        /// The fewest presses that turn each level off, indexed by (int)Difficulty and level.
         /// </summary>
         public static int[,] minMoves;
 
@@ -54,7 +54,7 @@ namespace LightsOff
                 }
                 while (solver.getMinimumMoves() == 0);
 
-                minMoves[(int)difficulty, i] = solver.getMinimumMoves();
+                minMoves[(int)difficulty, i] = fewestPresses(board, dimensionSize);
 
                 for (int y = 0; y < dimensionSize; y++)
                 {
@@ -66,6 +66,40 @@ namespace LightsOff
             }
 
             return levels;
+        }
+
+        /// <summary>
+        /// For each choice of presses on the top row, presses under every light still lit, row by row;
+        /// where the bottom row ends dark, the board is off. The fewest presses of those is the minimum.
+        /// </summary>
+        private static int fewestPresses(bool[,] board, int dimensionSize)
+        {
+            int fewest = int.MaxValue;
+
+            for (int topRow = 0; topRow < (1 << dimensionSize); topRow++)
+            {
+                bool[,] lights = (bool[,])board.Clone();
+                int presses = 0;
+
+                for (int y = 0; y < dimensionSize; y++)
+                {
+                    for (int x = 0; x < dimensionSize; x++)
+                    {
+                        if ((y == 0) ? (((topRow >> x) & 1) == 1) : lights[x, y - 1])
+                        {
+                            Game1.flipCross(lights, x, y);
+                            presses++;
+                        }
+                    }
+                }
+
+                if (Enumerable.Range(0, dimensionSize).All(x => !lights[x, dimensionSize - 1]))
+                {
+                    fewest = Math.Min(fewest, presses);
+                }
+            }
+
+            return fewest;
         }
     }
 }

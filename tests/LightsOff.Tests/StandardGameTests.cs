@@ -22,6 +22,21 @@ namespace LightsOff.Tests
             Assert.Equal(moves, Play.number(won, "Minimum: "));
             Assert.Contains("Level 0  Best: " + moves + "  Min: " + moves + " {DarkGreen}", screens.Last());
             Assert.Contains("-Level 1  Best: --  Min: " + Levels.minMoves[0, 1] + "- {Red}", screens.Last());
+
+            // An Easy level that is one press's cross of lights lists a Min of 1.
+            for (int cell = 0; cell < 25; cell++)
+            {
+                bool[,] cross = new bool[5, 5];
+                Game1.flipCross(cross, cell % 5, cell / 5);
+
+                for (int i = 0; i < Game1.NUM_LEVELS; i++)
+                {
+                    if (Enumerable.Range(0, 25).All(c => (Levels.easyLevels[i, c] == 1) == cross[c % 5, c / 5]))
+                    {
+                        Assert.Equal(1, Levels.minMoves[0, i]);
+                    }
+                }
+            }
         }
 
         [Fact]
