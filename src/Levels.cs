@@ -37,7 +37,7 @@ namespace LightsOff
             {
                 int presses = 1 + (i * (cellCount - 1) / Game1.NUM_LEVELS);
                 bool[,] board;
-                Solver solver;
+                int fewest;
 
                 // Some sets of presses cancel out; a board with every light off is made again.
                 do
@@ -49,12 +49,11 @@ namespace LightsOff
                         Game1.flipCross(board, cell % dimensionSize, cell / dimensionSize);
                     }
 
-                    solver = new Solver(board);
-                    solver.solve();
+                    fewest = fewestPresses(board, dimensionSize);
                 }
-                while (solver.getMinimumMoves() == 0);
+                while (fewest == 0);
 
-                minMoves[(int)difficulty, i] = fewestPresses(board, dimensionSize);
+                minMoves[(int)difficulty, i] = fewest;
 
                 for (int y = 0; y < dimensionSize; y++)
                 {
