@@ -343,7 +343,7 @@ namespace LightsOff
                 if (File.Exists(filename))
                 {
                     // Open the existing file.
-                    FileStream fileStream = File.Open(filename, FileMode.Open);
+                    using FileStream fileStream = File.Open(filename, FileMode.Open);
                     
                     // Read the data from the xml file
                     XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
@@ -416,7 +416,7 @@ namespace LightsOff
                 string filename = Path.Combine(container.Path, "lightsoff.xml");
 
                 // Open the file, creating it if necessary
-                FileStream fileStream = File.Open(filename, FileMode.Create);
+                using FileStream fileStream = File.Open(filename, FileMode.Create);
                 
                 // Convert the object to XML data and put it in the stream
                 XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
