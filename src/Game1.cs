@@ -207,62 +207,62 @@ namespace LightsOff
             buttonY = Content.Load<Texture2D>("gfx\\xboxControllerButtonY");
             leftThumbstick = Content.Load<Texture2D>("gfx\\xboxControllerLeftThumbstick");
 
-            menus = new Menu[9];
+            menus = new Menu[(int)Menus.NUM_MENUS];
 
             menus[(int)Menus.MENU_MAIN] = new Menu();
-            menus[(int)Menus.MENU_MAIN].items = new MenuItem[5];
-            menus[(int)Menus.MENU_MAIN].items[0] = new MenuItem("Standard Game");
-            menus[(int)Menus.MENU_MAIN].items[1] = new MenuItem("Time Attack Mode");
-            menus[(int)Menus.MENU_MAIN].items[2] = new MenuItem("Options");
-            menus[(int)Menus.MENU_MAIN].items[3] = new MenuItem("Help");
-            menus[(int)Menus.MENU_MAIN].items[4] = new MenuItem("Exit");
+            menus[(int)Menus.MENU_MAIN].items = new MenuItem[(int)MainMenuItems.NUM_ITEMS];
+            menus[(int)Menus.MENU_MAIN].items[(int)MainMenuItems.MAINMENU_STANDARD] = new MenuItem("Standard Game");
+            menus[(int)Menus.MENU_MAIN].items[(int)MainMenuItems.MAINMENU_TIMEATTACK] = new MenuItem("Time Attack Mode");
+            menus[(int)Menus.MENU_MAIN].items[(int)MainMenuItems.MAINMENU_OPTIONS] = new MenuItem("Options");
+            menus[(int)Menus.MENU_MAIN].items[(int)MainMenuItems.MAINMENU_HELP] = new MenuItem("Help");
+            menus[(int)Menus.MENU_MAIN].items[(int)MainMenuItems.MAINMENU_EXIT] = new MenuItem("Exit");
 
             menus[(int)Menus.MENU_OPTIONS] = new Menu();
-            menus[(int)Menus.MENU_OPTIONS].items = new MenuItem[2];
-            menus[(int)Menus.MENU_OPTIONS].items[0] = new MenuItem("Sound Volume:");
-            menus[(int)Menus.MENU_OPTIONS].items[1] = new MenuItem("Music Volume:");
+            menus[(int)Menus.MENU_OPTIONS].items = new MenuItem[(int)OptionsMenuItems.NUM_ITEMS];
+            menus[(int)Menus.MENU_OPTIONS].items[(int)OptionsMenuItems.OPTIONSMENU_SOUNDVOLUME] = new MenuItem("Sound Volume:");
+            menus[(int)Menus.MENU_OPTIONS].items[(int)OptionsMenuItems.OPTIONSMENU_MUSICVOLUME] = new MenuItem("Music Volume:");
 
             menus[(int)Menus.MENU_HELP] = new Menu();
-            menus[(int)Menus.MENU_HELP].items = new MenuItem[2];
-            menus[(int)Menus.MENU_HELP].items[0] = new MenuItem("Standard");
-            menus[(int)Menus.MENU_HELP].items[1] = new MenuItem("Time Attack");
+            menus[(int)Menus.MENU_HELP].items = new MenuItem[(int)HelpMenuItems.NUM_ITEMS];
+            menus[(int)Menus.MENU_HELP].items[(int)HelpMenuItems.HELPMENU_NORMAL] = new MenuItem("Standard");
+            menus[(int)Menus.MENU_HELP].items[(int)HelpMenuItems.HELPMENU_TIMEATTACK] = new MenuItem("Time Attack");
 
             menus[(int)Menus.MENU_DIFFICULTYSELECT] = new Menu();
-            menus[(int)Menus.MENU_DIFFICULTYSELECT].items = new MenuItem[3];
-            menus[(int)Menus.MENU_DIFFICULTYSELECT].items[0] = new MenuItem("Easy");
-            menus[(int)Menus.MENU_DIFFICULTYSELECT].items[1] = new MenuItem("Normal");
-            menus[(int)Menus.MENU_DIFFICULTYSELECT].items[2] = new MenuItem("Hard");
+            menus[(int)Menus.MENU_DIFFICULTYSELECT].items = new MenuItem[(int)DifficultySelectMenuItems.NUM_ITEMS];
+            menus[(int)Menus.MENU_DIFFICULTYSELECT].items[(int)DifficultySelectMenuItems.DIFFICULTYSELECTMENU_EASY] = new MenuItem("Easy");
+            menus[(int)Menus.MENU_DIFFICULTYSELECT].items[(int)DifficultySelectMenuItems.DIFFICULTYSELECTMENU_NORMAL] = new MenuItem("Normal");
+            menus[(int)Menus.MENU_DIFFICULTYSELECT].items[(int)DifficultySelectMenuItems.DIFFICULTYSELECTMENU_HARD] = new MenuItem("Hard");
             
             menus[(int)Menus.MENU_POSTGAMESCREEN] = new Menu();
-            menus[(int)Menus.MENU_POSTGAMESCREEN].items = new MenuItem[2];
-            menus[(int)Menus.MENU_POSTGAMESCREEN].items[0] = new MenuItem("Next Level");
-            menus[(int)Menus.MENU_POSTGAMESCREEN].items[1] = new MenuItem("Retry");
+            menus[(int)Menus.MENU_POSTGAMESCREEN].items = new MenuItem[(int)PostGameScreenMenuItems.NUM_ITEMS];
+            menus[(int)Menus.MENU_POSTGAMESCREEN].items[(int)PostGameScreenMenuItems.POSTGAMESCREENMENU_NEXTLEVEL] = new MenuItem("Next Level");
+            menus[(int)Menus.MENU_POSTGAMESCREEN].items[(int)PostGameScreenMenuItems.POSTGAMESCREENMENU_RETRY] = new MenuItem("Retry");
 
             menus[(int)Menus.MENU_POSTTIMEATTACKSCREEN] = new Menu();
-            menus[(int)Menus.MENU_POSTTIMEATTACKSCREEN].items = new MenuItem[2];
-            menus[(int)Menus.MENU_POSTTIMEATTACKSCREEN].items[0] = new MenuItem("Play Again");
-            menus[(int)Menus.MENU_POSTTIMEATTACKSCREEN].items[1] = new MenuItem("Back to Main");
+            menus[(int)Menus.MENU_POSTTIMEATTACKSCREEN].items = new MenuItem[(int)PostTimeAttackScreenMenuItems.NUM_ITEMS];
+            menus[(int)Menus.MENU_POSTTIMEATTACKSCREEN].items[(int)PostTimeAttackScreenMenuItems.POSTTIMEATTACKSCREENMENU_PLAYAGAIN] = new MenuItem("Play Again");
+            menus[(int)Menus.MENU_POSTTIMEATTACKSCREEN].items[(int)PostTimeAttackScreenMenuItems.POSTTIMEATTACKSCREENMENU_BACKTOMAIN] = new MenuItem("Back to Main");
 
             menus[(int)Menus.MENU_PAUSE] = new Menu();
-            menus[(int)Menus.MENU_PAUSE].items = new MenuItem[6];
-            menus[(int)Menus.MENU_PAUSE].items[0] = new MenuItem("Resume");
-            menus[(int)Menus.MENU_PAUSE].items[1] = new MenuItem("Change Difficulty");
-            menus[(int)Menus.MENU_PAUSE].items[2] = new MenuItem("Change Level");
-            menus[(int)Menus.MENU_PAUSE].items[3] = new MenuItem("Sound Volume:");
-            menus[(int)Menus.MENU_PAUSE].items[4] = new MenuItem("Music Volume:");
-            menus[(int)Menus.MENU_PAUSE].items[5] = new MenuItem("Quit");
+            menus[(int)Menus.MENU_PAUSE].items = new MenuItem[(int)PauseMenuItems.NUM_ITEMS];
+            menus[(int)Menus.MENU_PAUSE].items[(int)PauseMenuItems.PAUSEMENU_RESUME] = new MenuItem("Resume");
+            menus[(int)Menus.MENU_PAUSE].items[(int)PauseMenuItems.PAUSEMENU_DIFFICULTY_SELECT] = new MenuItem("Change Difficulty");
+            menus[(int)Menus.MENU_PAUSE].items[(int)PauseMenuItems.PAUSEMENU_LEVELSELECT] = new MenuItem("Change Level");
+            menus[(int)Menus.MENU_PAUSE].items[(int)PauseMenuItems.PAUSEMENU_SOUNDVOLUME] = new MenuItem("Sound Volume:");
+            menus[(int)Menus.MENU_PAUSE].items[(int)PauseMenuItems.PAUSEMENU_MUSICVOLUME] = new MenuItem("Music Volume:");
+            menus[(int)Menus.MENU_PAUSE].items[(int)PauseMenuItems.PAUSEMENU_QUIT] = new MenuItem("Quit");
  
             menus[(int)Menus.MENU_CONFIRMBACKTOMAIN] = new Menu();
-            menus[(int)Menus.MENU_CONFIRMBACKTOMAIN].items = new MenuItem[2];
-            menus[(int)Menus.MENU_CONFIRMBACKTOMAIN].items[0] = new MenuItem("Yes");
-            menus[(int)Menus.MENU_CONFIRMBACKTOMAIN].items[1] = new MenuItem("No");
+            menus[(int)Menus.MENU_CONFIRMBACKTOMAIN].items = new MenuItem[(int)ConfirmBackToMainMenuItems.NUM_ITEMS];
+            menus[(int)Menus.MENU_CONFIRMBACKTOMAIN].items[(int)ConfirmBackToMainMenuItems.CONFIRMBACKTOMAINMENU_YES] = new MenuItem("Yes");
+            menus[(int)Menus.MENU_CONFIRMBACKTOMAIN].items[(int)ConfirmBackToMainMenuItems.CONFIRMBACKTOMAINMENU_NO] = new MenuItem("No");
  
             menus[(int)Menus.MENU_CONFIRMEXIT] = new Menu();
-            menus[(int)Menus.MENU_CONFIRMEXIT].items = new MenuItem[2];
-            menus[(int)Menus.MENU_CONFIRMEXIT].items[0] = new MenuItem("Yes");
-            menus[(int)Menus.MENU_CONFIRMEXIT].items[1] = new MenuItem("No");
+            menus[(int)Menus.MENU_CONFIRMEXIT].items = new MenuItem[(int)ConfirmExitMenuItems.NUM_ITEMS];
+            menus[(int)Menus.MENU_CONFIRMEXIT].items[(int)ConfirmExitMenuItems.CONFIRMEXITMENU_YES] = new MenuItem("Yes");
+            menus[(int)Menus.MENU_CONFIRMEXIT].items[(int)ConfirmExitMenuItems.CONFIRMEXITMENU_NO] = new MenuItem("No");
 
-            curMenu = 0;
+            curMenu = (int)Menus.MENU_MAIN;
             gameState = GameState.GAMESTATE_SPLASH;
         }
 
@@ -937,23 +937,23 @@ namespace LightsOff
             {
                 switch (menus[curMenu].curMenuItem)
                 {
-                    case 0:
+                    case (int)MainMenuItems.MAINMENU_STANDARD:
                         newGame = true;
                         gameMode = GameMode.GAMEMODE_STANDARD;
                         setNextState(GameState.GAMESTATE_DIFFICULTYSELECT);
                         break;
-                    case 1:
+                    case (int)MainMenuItems.MAINMENU_TIMEATTACK:
                         newGame = true;
                         gameMode = GameMode.GAMEMODE_TIMEATTACK;
                         setNextState(GameState.GAMESTATE_DIFFICULTYSELECT);
                         break;
-                    case 2:
+                    case (int)MainMenuItems.MAINMENU_OPTIONS:
                         setNextState(GameState.GAMESTATE_OPTIONS);
                         break;
-                    case 3:
+                    case (int)MainMenuItems.MAINMENU_HELP:
                         setNextState(GameState.GAMESTATE_HELP);
                         break;
-                    case 4:
+                    case (int)MainMenuItems.MAINMENU_EXIT:
                         setNextState(GameState.GAMESTATE_CONFIRMEXIT);
                         break;
                 }
@@ -983,7 +983,7 @@ namespace LightsOff
             {
                 switch (menus[curMenu].curMenuItem)
                 {
-                    case 0: // sound volume
+                    case (int)OptionsMenuItems.OPTIONSMENU_SOUNDVOLUME: // sound volume
                         // Volume changes in steps of 5 and is clamped to 0-100. A is the same as
                         // pushing right.
                         soundVolume = soundVolume + 5;
@@ -993,7 +993,7 @@ namespace LightsOff
                         }
                         setSoundVolume(soundVolume);
                         break;
-                    case 1: // music volume
+                    case (int)OptionsMenuItems.OPTIONSMENU_MUSICVOLUME: // music volume
                         musicVolume = musicVolume + 5;
                         if (musicVolume > 100)
                         {
@@ -1008,7 +1008,7 @@ namespace LightsOff
             {
                 switch (menus[curMenu].curMenuItem)
                 {
-                    case 0: // sound volume
+                    case (int)OptionsMenuItems.OPTIONSMENU_SOUNDVOLUME: // sound volume
                         soundVolume = soundVolume + 5;
                         if (soundVolume > 100)
                         {
@@ -1016,7 +1016,7 @@ namespace LightsOff
                         }
                         setSoundVolume(soundVolume);
                         break;
-                    case 1: // music volume
+                    case (int)OptionsMenuItems.OPTIONSMENU_MUSICVOLUME: // music volume
                         musicVolume = musicVolume + 5;
                         if (musicVolume > 100)
                         {
@@ -1031,7 +1031,7 @@ namespace LightsOff
             {
                 switch (menus[curMenu].curMenuItem)
                 {
-                    case 0: // sound volume
+                    case (int)OptionsMenuItems.OPTIONSMENU_SOUNDVOLUME: // sound volume
                         soundVolume = soundVolume - 5;
                         if (soundVolume < 0)
                         {
@@ -1039,7 +1039,7 @@ namespace LightsOff
                         }
                         setSoundVolume(soundVolume);
                         break;
-                    case 1: // music volume
+                    case (int)OptionsMenuItems.OPTIONSMENU_MUSICVOLUME: // music volume
                         musicVolume = musicVolume - 5;
                         if (musicVolume < 0)
                         {
@@ -1064,10 +1064,10 @@ namespace LightsOff
             {
                 switch (menus[curMenu].curMenuItem)
                 {
-                    case 0: // Normal Game
+                    case (int)HelpMenuItems.HELPMENU_NORMAL: // Normal Game
                         setNextState(GameState.GAMESTATE_HELPNORMAL);
                         break;
-                    case 1: // Time Attack
+                    case (int)HelpMenuItems.HELPMENU_TIMEATTACK: // Time Attack
                         setNextState(GameState.GAMESTATE_HELPTIMEATTACK);
                         break;
                 }
@@ -1106,15 +1106,15 @@ namespace LightsOff
             {
                 switch (menus[curMenu].curMenuItem)
                 {
-                    case 0:
+                    case (int)DifficultySelectMenuItems.DIFFICULTYSELECTMENU_EASY:
                         difficulty = Difficulty.DIFFICULTY_EASY;
                         levelSelectOrGame(gameTime);
                         break;
-                    case 1:
+                    case (int)DifficultySelectMenuItems.DIFFICULTYSELECTMENU_NORMAL:
                         difficulty = Difficulty.DIFFICULTY_NORMAL;
                         levelSelectOrGame(gameTime);
                         break;
-                    case 2:
+                    case (int)DifficultySelectMenuItems.DIFFICULTYSELECTMENU_HARD:
                         difficulty = Difficulty.DIFFICULTY_HARD;
                         levelSelectOrGame(gameTime);
                         break;
@@ -1436,22 +1436,22 @@ namespace LightsOff
             {
                 switch (menus[curMenu].curMenuItem)
                 {
-                    case 0:
+                    case (int)PauseMenuItems.PAUSEMENU_RESUME:
                         SaveData();
                         resumeGame();
                         break;
-                    case 1:
+                    case (int)PauseMenuItems.PAUSEMENU_DIFFICULTY_SELECT:
                         SaveData();
                         setNextState(GameState.GAMESTATE_DIFFICULTYSELECT);
                         break;
-                    case 2:
+                    case (int)PauseMenuItems.PAUSEMENU_LEVELSELECT:
                         if (gameMode == GameMode.GAMEMODE_STANDARD)
                         {
                             SaveData();
                             setNextState(GameState.GAMESTATE_LEVELSELECT);
                         }
                         break;
-                    case 3: // sound volume
+                    case (int)PauseMenuItems.PAUSEMENU_SOUNDVOLUME: // sound volume
                         soundVolume = soundVolume + 5;
                         if (soundVolume > 100)
                         {
@@ -1459,7 +1459,7 @@ namespace LightsOff
                         }
                         setSoundVolume(soundVolume);
                         break;
-                    case 4: // music volume
+                    case (int)PauseMenuItems.PAUSEMENU_MUSICVOLUME: // music volume
                         musicVolume = musicVolume + 5;
                         if (musicVolume > 100)
                         {
@@ -1467,7 +1467,7 @@ namespace LightsOff
                         }
                         setMusicVolume(musicVolume);
                         break;
-                    case 5:
+                    case (int)PauseMenuItems.PAUSEMENU_QUIT:
                         SaveData();
                         setNextState(GameState.GAMESTATE_CONFIRMBACKTOMAIN);
                         break;
@@ -1478,7 +1478,7 @@ namespace LightsOff
             {
                 switch (menus[curMenu].curMenuItem)
                 {
-                    case 3: // sound volume
+                    case (int)PauseMenuItems.PAUSEMENU_SOUNDVOLUME: // sound volume
                         soundVolume = soundVolume + 5;
                         if (soundVolume > 100)
                         {
@@ -1486,7 +1486,7 @@ namespace LightsOff
                         }
                         setSoundVolume(soundVolume);
                         break;
-                    case 4: // music volume
+                    case (int)PauseMenuItems.PAUSEMENU_MUSICVOLUME: // music volume
                         musicVolume = musicVolume + 5;
                         if (musicVolume > 100)
                         {
@@ -1501,7 +1501,7 @@ namespace LightsOff
             {
                 switch (menus[curMenu].curMenuItem)
                 {
-                    case 3: // sound volume
+                    case (int)PauseMenuItems.PAUSEMENU_SOUNDVOLUME: // sound volume
                         soundVolume = soundVolume - 5;
                         if (soundVolume < 0)
                         {
@@ -1509,7 +1509,7 @@ namespace LightsOff
                         }
                         setSoundVolume(soundVolume);
                         break;
-                    case 4: // music volume
+                    case (int)PauseMenuItems.PAUSEMENU_MUSICVOLUME: // music volume
                         musicVolume = musicVolume - 5;
                         if (musicVolume < 0)
                         {
@@ -1529,7 +1529,7 @@ namespace LightsOff
             {
                 switch (menus[curMenu].curMenuItem)
                 {
-                    case 0:
+                    case (int)PostGameScreenMenuItems.POSTGAMESCREENMENU_NEXTLEVEL:
                         moves = 0;
                         moveList = new List<Point>();
 
@@ -1564,7 +1564,7 @@ namespace LightsOff
                         break;
                     // Retry reloads the same level directly, for the same reason, and starts the
                     // music again as Next Level does: it was stopped when the post-game screen opened.
-                    case 1:
+                    case (int)PostGameScreenMenuItems.POSTGAMESCREENMENU_RETRY:
                         moves = 0;
                         moveList = new List<Point>();
                         loadLevel((int)difficulty, currentLevel);
@@ -1584,12 +1584,12 @@ namespace LightsOff
             {
                 switch (menus[curMenu].curMenuItem)
                 {
-                    case 0:
+                    case (int)PostTimeAttackScreenMenuItems.POSTTIMEATTACKSCREENMENU_PLAYAGAIN:
                         gameStartTime = gameTime.TotalRealTime;
                         newGame = true;
                         setNextState(GameState.GAMESTATE_TIMEATTACKGAME);
                         break;
-                    case 1:
+                    case (int)PostTimeAttackScreenMenuItems.POSTTIMEATTACKSCREENMENU_BACKTOMAIN:
                         setNextState(GameState.GAMESTATE_MAINMENU);
                         break;
                 }
@@ -1622,11 +1622,11 @@ namespace LightsOff
             {
                 switch (menus[curMenu].curMenuItem)
                 {
-                    case 0:
+                    case (int)ConfirmBackToMainMenuItems.CONFIRMBACKTOMAINMENU_YES:
                         newGame = true;
                         setNextState(GameState.GAMESTATE_MAINMENU);
                         break;
-                    case 1:
+                    case (int)ConfirmBackToMainMenuItems.CONFIRMBACKTOMAINMENU_NO:
                         setNextState(GameState.GAMESTATE_PAUSED);
                         break;
                 }
@@ -1646,7 +1646,7 @@ namespace LightsOff
             {
                 switch (menus[curMenu].curMenuItem)
                 {
-                    case 0:
+                    case (int)ConfirmExitMenuItems.CONFIRMEXITMENU_YES:
                         if (Guide.IsTrialMode)
                         {
                             setNextState(GameState.GAMESTATE_UPSELL);
@@ -1656,7 +1656,7 @@ namespace LightsOff
                             Exit();
                         }
                         break;
-                    case 1:
+                    case (int)ConfirmExitMenuItems.CONFIRMEXITMENU_NO:
                         setNextState(GameState.GAMESTATE_MAINMENU);
                         break;
                 }
@@ -1705,7 +1705,7 @@ namespace LightsOff
                 menus[barLocation].curMenuItem++;
 
                 // Skip "Change Level" 
-                if (gameMode == GameMode.GAMEMODE_TIMEATTACK && menuName == Menus.MENU_PAUSE && menus[barLocation].curMenuItem == 2)
+                if (gameMode == GameMode.GAMEMODE_TIMEATTACK && menuName == Menus.MENU_PAUSE && menus[barLocation].curMenuItem == (int)PauseMenuItems.PAUSEMENU_LEVELSELECT)
                 {
                     menus[barLocation].curMenuItem++;
                 }
@@ -1720,7 +1720,7 @@ namespace LightsOff
                 menus[barLocation].curMenuItem--;
 
                 // Skip "Change Level"
-                if (gameMode == GameMode.GAMEMODE_TIMEATTACK && menuName == Menus.MENU_PAUSE && menus[barLocation].curMenuItem == 2)
+                if (gameMode == GameMode.GAMEMODE_TIMEATTACK && menuName == Menus.MENU_PAUSE && menus[barLocation].curMenuItem == (int)PauseMenuItems.PAUSEMENU_LEVELSELECT)
                 {
                     menus[barLocation].curMenuItem--;
                 }
@@ -1796,8 +1796,8 @@ namespace LightsOff
         {
             drawBackground();
 
-            menus[(int)Menus.MENU_OPTIONS].items[0].text = "Sound Volume: " + soundVolume;
-            menus[(int)Menus.MENU_OPTIONS].items[1].text = "Music Volume: " + musicVolume;
+            menus[(int)Menus.MENU_OPTIONS].items[(int)OptionsMenuItems.OPTIONSMENU_SOUNDVOLUME].text = "Sound Volume: " + soundVolume;
+            menus[(int)Menus.MENU_OPTIONS].items[(int)OptionsMenuItems.OPTIONSMENU_MUSICVOLUME].text = "Music Volume: " + musicVolume;
             drawMenu(Menus.MENU_OPTIONS);
 
             drawButtons("Select", "Back", null, null);
@@ -2118,8 +2118,8 @@ namespace LightsOff
                 (float)(screenY + halfScreenHeight - (pauseframe.Height / 2) + 10)),
                 Color.White);
 
-            menus[(int)Menus.MENU_PAUSE].items[3].text = "Sound Volume: " + soundVolume;
-            menus[(int)Menus.MENU_PAUSE].items[4].text = "Music Volume: " + musicVolume;
+            menus[(int)Menus.MENU_PAUSE].items[(int)PauseMenuItems.PAUSEMENU_SOUNDVOLUME].text = "Sound Volume: " + soundVolume;
+            menus[(int)Menus.MENU_PAUSE].items[(int)PauseMenuItems.PAUSEMENU_MUSICVOLUME].text = "Music Volume: " + musicVolume;
             drawMenu(Menus.MENU_PAUSE, centerScreen - new Vector2(0, font.LineSpacing * 3));
         }
 
@@ -2230,7 +2230,7 @@ namespace LightsOff
             for (int i = 0; i < menus[barLocation].items.Length; i++)
             {
                 // Don't draw Change Level menu if Time Attack
-                if (gameMode == GameMode.GAMEMODE_TIMEATTACK && menuName == Menus.MENU_PAUSE && i == 2)
+                if (gameMode == GameMode.GAMEMODE_TIMEATTACK && menuName == Menus.MENU_PAUSE && i == (int)PauseMenuItems.PAUSEMENU_LEVELSELECT)
                 {
                     continue;
                 }
