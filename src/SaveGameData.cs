@@ -20,12 +20,12 @@ namespace LightsOff
 
         public SaveGameData()
         {
-            easyBestNumberOfMoves = new int[250];
-            normalBestNumberOfMoves = new int[250];
-            hardBestNumberOfMoves = new int[250];
-            easyLevelCompleted = new bool[250];
-            normalLevelCompleted = new bool[250];
-            hardLevelCompleted = new bool[250];
+            easyBestNumberOfMoves = new int[Game1.NUM_LEVELS];
+            normalBestNumberOfMoves = new int[Game1.NUM_LEVELS];
+            hardBestNumberOfMoves = new int[Game1.NUM_LEVELS];
+            easyLevelCompleted = new bool[Game1.NUM_LEVELS];
+            normalLevelCompleted = new bool[Game1.NUM_LEVELS];
+            hardLevelCompleted = new bool[Game1.NUM_LEVELS];
             // One best time-attack score per difficulty.
             bestTimeAttackScore = new long[3];
 
