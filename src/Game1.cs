@@ -1286,14 +1286,14 @@ namespace LightsOff
         {
             // Integer division makes the drop happen in steps. For example, levelsCompleted=7
             // gives 30 - 5 = 25.
-            int matrixSize = 30 - ((levelsCompleted / 5) * 5);
+            int baseSeconds = 30 - ((levelsCompleted / 5) * 5);
 
-            if (matrixSize < 5)
+            if (baseSeconds < 5)
             {
-                matrixSize = 5;
+                baseSeconds = 5;
             }
 
-            return TimeSpan.FromSeconds(matrixSize);
+            return TimeSpan.FromSeconds(baseSeconds);
         }
 
         /// <summary>
@@ -1698,36 +1698,36 @@ namespace LightsOff
         /// </summary>
         public void updateMenuCursor(Menus menuName, GameTime gameTime)
         {
-            int barLocation = (int)menuName;
+            int menuIndex = (int)menuName;
 
             if (isKeyPressed(Buttons.LeftThumbstickDown, gameTime) || isKeyPressed(Buttons.DPadDown, gameTime))
             {
-                menus[barLocation].curMenuItem++;
+                menus[menuIndex].curMenuItem++;
 
                 // Skip "Change Level" 
-                if (gameMode == GameMode.GAMEMODE_TIMEATTACK && menuName == Menus.MENU_PAUSE && menus[barLocation].curMenuItem == (int)PauseMenuItems.PAUSEMENU_LEVELSELECT)
+                if (gameMode == GameMode.GAMEMODE_TIMEATTACK && menuName == Menus.MENU_PAUSE && menus[menuIndex].curMenuItem == (int)PauseMenuItems.PAUSEMENU_LEVELSELECT)
                 {
-                    menus[barLocation].curMenuItem++;
+                    menus[menuIndex].curMenuItem++;
                 }
 
-                if (menus[barLocation].curMenuItem >= menus[barLocation].items.Length)
+                if (menus[menuIndex].curMenuItem >= menus[menuIndex].items.Length)
                 {
-                    menus[barLocation].curMenuItem = 0;
+                    menus[menuIndex].curMenuItem = 0;
                 }
             }
             else if (isKeyPressed(Buttons.LeftThumbstickUp, gameTime) || isKeyPressed(Buttons.DPadUp, gameTime))
             {
-                menus[barLocation].curMenuItem--;
+                menus[menuIndex].curMenuItem--;
 
                 // Skip "Change Level"
-                if (gameMode == GameMode.GAMEMODE_TIMEATTACK && menuName == Menus.MENU_PAUSE && menus[barLocation].curMenuItem == (int)PauseMenuItems.PAUSEMENU_LEVELSELECT)
+                if (gameMode == GameMode.GAMEMODE_TIMEATTACK && menuName == Menus.MENU_PAUSE && menus[menuIndex].curMenuItem == (int)PauseMenuItems.PAUSEMENU_LEVELSELECT)
                 {
-                    menus[barLocation].curMenuItem--;
+                    menus[menuIndex].curMenuItem--;
                 }
 
-                if (menus[barLocation].curMenuItem < 0)
+                if (menus[menuIndex].curMenuItem < 0)
                 {
-                    menus[barLocation].curMenuItem = menus[barLocation].items.Length - 1;
+                    menus[menuIndex].curMenuItem = menus[menuIndex].items.Length - 1;
                 }
             }
         }
@@ -2217,7 +2217,7 @@ namespace LightsOff
 
         public void drawMenu(Menus menuName, Vector2 startPosition)
         {
-            int barLocation = (int)menuName;
+            int menuIndex = (int)menuName;
             string curText;
             Vector2 textPosition;
             float offset = 0f;
@@ -2227,22 +2227,22 @@ namespace LightsOff
 
             // The hidden pause item is skipped without moving offset forward, so the remaining
             // items close the gap in the layout.
-            for (int i = 0; i < menus[barLocation].items.Length; i++)
+            for (int i = 0; i < menus[menuIndex].items.Length; i++)
             {
                 // Don't draw Change Level menu if Time Attack
                 if (gameMode == GameMode.GAMEMODE_TIMEATTACK && menuName == Menus.MENU_PAUSE && i == (int)PauseMenuItems.PAUSEMENU_LEVELSELECT)
                 {
                     continue;
                 }
-                else if (i == menus[barLocation].curMenuItem)
+                else if (i == menus[menuIndex].curMenuItem)
                 {
-                    curText = "-" + menus[barLocation].items[i].text + "-";
+                    curText = "-" + menus[menuIndex].items[i].text + "-";
                     color = Color.Red;
                 }
                 else
                 {
                     color = Color.White;
-                    curText = menus[barLocation].items[i].text;
+                    curText = menus[menuIndex].items[i].text;
                 }
 
                 textPosition = startPosition + new Vector2(-font.MeasureString(curText).X / 2, offset);
