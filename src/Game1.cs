@@ -157,7 +157,7 @@ namespace LightsOff
             halfScreenWidth = screenWidth / 2;
             halfScreenHeight = screenHeight / 2;
 
-            centerScreen = new Vector2((float)(screenX + halfScreenWidth), (float)(screenY + halfScreenHeight));
+            centerScreen = new Vector2(screenX + halfScreenWidth, screenY + halfScreenHeight);
 
             soundVolume = 50;
             musicVolume = 50;
@@ -881,7 +881,7 @@ namespace LightsOff
         // ***** UPDATE *****
         public void updateSplash(GameTime gameTime)
         {
-            foreach (PlayerIndex player in (PlayerIndex[])Enum.GetValues(typeof(PlayerIndex)))
+            foreach (PlayerIndex player in Enum.GetValues(typeof(PlayerIndex)))
             {
                 if (GamePad.GetState(player).Buttons.A == ButtonState.Pressed ||
                     GamePad.GetState(player).Buttons.B == ButtonState.Pressed ||
@@ -1771,8 +1771,8 @@ namespace LightsOff
             spriteBatch.DrawString(
                 font,
                 "[Press any button to begin]",
-                new Vector2((float)(screenX + halfScreenWidth - font.MeasureString("[Press any button to begin]").X / 2),
-                (float)(screenY + halfScreenHeight)),
+                new Vector2(screenX + halfScreenWidth - font.MeasureString("[Press any button to begin]").X / 2,
+                screenY + halfScreenHeight),
                 Color.White);
         }
 
@@ -1825,7 +1825,7 @@ namespace LightsOff
             {
                 // Line i is drawn at (i-1) line heights from the centre, so the first line sits
                 // one line above centre.
-                spriteBatch.DrawString(font, helpText[i], new Vector2((float)(screenX + halfScreenWidth - font.MeasureString(helpText[i]).X / 2), (float)(screenY + halfScreenHeight + (font.LineSpacing * (i - 1)))), Color.White);
+                spriteBatch.DrawString(font, helpText[i], new Vector2(screenX + halfScreenWidth - font.MeasureString(helpText[i]).X / 2, screenY + halfScreenHeight + (font.LineSpacing * (i - 1))), Color.White);
             }
 
             drawButtons(null, "Back", null, null);
@@ -1849,7 +1849,7 @@ namespace LightsOff
 
             for (int i = 0; i < helpText.Length; ++i)
             {
-                spriteBatch.DrawString(font, helpText[i], new Vector2((float)(screenX + halfScreenWidth - font.MeasureString(helpText[i]).X / 2), (float)(screenY + halfScreenHeight + (font.LineSpacing * (i - 1)))), Color.White);
+                spriteBatch.DrawString(font, helpText[i], new Vector2(screenX + halfScreenWidth - font.MeasureString(helpText[i]).X / 2, screenY + halfScreenHeight + (font.LineSpacing * (i - 1))), Color.White);
             }
 
             drawButtons(null, "Back", null, null);
@@ -1866,7 +1866,7 @@ namespace LightsOff
 
             for (int i = 0; i < creditsText.Length; ++i)
             {
-                spriteBatch.DrawString(font, creditsText[i], new Vector2((float)(screenX + halfScreenWidth - font.MeasureString(creditsText[i]).X / 2), (float)(screenY + halfScreenHeight + (font.LineSpacing * i))), Color.White);
+                spriteBatch.DrawString(font, creditsText[i], new Vector2(screenX + halfScreenWidth - font.MeasureString(creditsText[i]).X / 2, screenY + halfScreenHeight + (font.LineSpacing * i)), Color.White);
             }
 
             drawButtons(null, "Back", null, null);
@@ -1967,29 +1967,29 @@ namespace LightsOff
             spriteBatch.DrawString(
                 font,
                 "Congratulations!",
-                new Vector2((float)(screenX + halfScreenWidth - ((int)font.MeasureString("Congratulations!").X / 2)),
-                (float)(screenY + halfScreenHeight - (pauseframe.Height / 2) + 10)),
+                new Vector2(screenX + halfScreenWidth - ((int)font.MeasureString("Congratulations!").X / 2),
+                screenY + halfScreenHeight - (pauseframe.Height / 2) + 10),
                 Color.White);
 
             spriteBatch.DrawString(
                 font,
                 "You beat level " + currentLevel,
-                new Vector2((float)(screenX + halfScreenWidth - ((int)font.MeasureString("You beat level " + currentLevel).X / 2)),
-                (float)(screenY + halfScreenHeight - (pauseframe.Height / 2) + font.LineSpacing + 10)),
+                new Vector2(screenX + halfScreenWidth - ((int)font.MeasureString("You beat level " + currentLevel).X / 2),
+                screenY + halfScreenHeight - (pauseframe.Height / 2) + font.LineSpacing + 10),
                 Color.White);
 
             spriteBatch.DrawString(
                 font,
                 "Moves: " + moves,
-                new Vector2((float)(screenX + halfScreenWidth - ((int)font.MeasureString("Moves: " + moves).X / 2)),
-                (float)(screenY + halfScreenHeight - (pauseframe.Height / 2) + (font.LineSpacing * 2) + 10)),
+                new Vector2(screenX + halfScreenWidth - ((int)font.MeasureString("Moves: " + moves).X / 2),
+                screenY + halfScreenHeight - (pauseframe.Height / 2) + (font.LineSpacing * 2) + 10),
                 Color.White);
 
             spriteBatch.DrawString(
                 font,
                 "Minimum: " + Levels.minMoves[(int)difficulty, currentLevel],
-                new Vector2((float)(screenX + halfScreenWidth - ((int)font.MeasureString("Minimum: " + Levels.minMoves[(int)difficulty, currentLevel]).X / 2)),
-                (float)(screenY + halfScreenHeight - (pauseframe.Height / 2) + (font.LineSpacing * 3) + 10)),
+                new Vector2(screenX + halfScreenWidth - ((int)font.MeasureString("Minimum: " + Levels.minMoves[(int)difficulty, currentLevel]).X / 2),
+                screenY + halfScreenHeight - (pauseframe.Height / 2) + (font.LineSpacing * 3) + 10),
                 Color.White);
 
             drawMenu(Menus.MENU_POSTGAMESCREEN);
@@ -2003,15 +2003,15 @@ namespace LightsOff
             spriteBatch.DrawString(
                 font,
                 "Score: " + levelsCompleted,
-                new Vector2((float)(screenX + halfScreenWidth - ((int)font.MeasureString("Score: " + levelsCompleted).X / 2)),
-                (float)(screenY + halfScreenHeight - (pauseframe.Height / 2) + 10)),
+                new Vector2(screenX + halfScreenWidth - ((int)font.MeasureString("Score: " + levelsCompleted).X / 2),
+                screenY + halfScreenHeight - (pauseframe.Height / 2) + 10),
                 Color.White);
 
             spriteBatch.DrawString(
                 font,
                 "High Score: " + bestTimeAttackScore[(int)difficulty],
-                new Vector2((float)(screenX + halfScreenWidth - ((int)font.MeasureString("High Score: " + bestTimeAttackScore[(int)difficulty]).X / 2)),
-                (float)(screenY + halfScreenHeight - (pauseframe.Height / 2) + font.LineSpacing + 10)),
+                new Vector2(screenX + halfScreenWidth - ((int)font.MeasureString("High Score: " + bestTimeAttackScore[(int)difficulty]).X / 2),
+                screenY + halfScreenHeight - (pauseframe.Height / 2) + font.LineSpacing + 10),
                 Color.White);
 
             drawMenu(Menus.MENU_POSTTIMEATTACKSCREEN);
@@ -2026,19 +2026,19 @@ namespace LightsOff
             spriteBatch.DrawString(
                 font,
                 "Level: " + currentLevel,
-                new Vector2((float)(screenX + 220 + (lightsOn.GetLength(0) + 1) * lightOn.Width), (float)(halfScreenHeight)),
+                new Vector2(screenX + 220 + (lightsOn.GetLength(0) + 1) * lightOn.Width, halfScreenHeight),
                 Color.White);
 
             spriteBatch.DrawString(
                 font,
                 "Moves: " + moves,
-                new Vector2((float)(screenX + 220 + (lightsOn.GetLength(0) + 1) * lightOn.Width), (float)(halfScreenHeight + font.LineSpacing)),
+                new Vector2(screenX + 220 + (lightsOn.GetLength(0) + 1) * lightOn.Width, halfScreenHeight + font.LineSpacing),
                 Color.White);
 
             spriteBatch.DrawString(
                 font,
                 "Minimum: " + Levels.minMoves[(int)difficulty, currentLevel],
-                new Vector2((float)(screenX + 220 + (lightsOn.GetLength(0) + 1) * lightOn.Width), (float)(halfScreenHeight + (font.LineSpacing * 2))),
+                new Vector2(screenX + 220 + (lightsOn.GetLength(0) + 1) * lightOn.Width, halfScreenHeight + (font.LineSpacing * 2)),
                 Color.White);
 
             drawButtons("Flip", "Undo", null, "Reset");
@@ -2053,31 +2053,31 @@ namespace LightsOff
             spriteBatch.DrawString(
                 font,
                 "Level: " + levelsCompleted,
-                new Vector2((float)(screenX + 220 + (lightsOn.GetLength(0) + 1) * lightOn.Width), (float)(halfScreenHeight)),
+                new Vector2(screenX + 220 + (lightsOn.GetLength(0) + 1) * lightOn.Width, halfScreenHeight),
                 Color.White);
 
             spriteBatch.DrawString(
                 font,
                 "Moves: " + moves,
-                new Vector2((float)(screenX + 220 + (lightsOn.GetLength(0) + 1) * lightOn.Width), (float)(halfScreenHeight + font.LineSpacing)),
+                new Vector2(screenX + 220 + (lightsOn.GetLength(0) + 1) * lightOn.Width, halfScreenHeight + font.LineSpacing),
                 Color.White);
 
             spriteBatch.DrawString(
                 font,
                 "Minimum: " + timeAttackMinMoves,
-                new Vector2((float)(screenX + 220 + (lightsOn.GetLength(0) + 1) * lightOn.Width), (float)(halfScreenHeight + (font.LineSpacing * 2))),
+                new Vector2(screenX + 220 + (lightsOn.GetLength(0) + 1) * lightOn.Width, halfScreenHeight + (font.LineSpacing * 2)),
                 Color.White);
 
             spriteBatch.DrawString(
                 font,
                 "Time: " + timeRemaining.Minutes + ":" + ((timeRemaining.Seconds < 10) ? "0" + timeRemaining.Seconds : "" + timeRemaining.Seconds),
-                new Vector2((float)(screenX + 220 + (lightsOn.GetLength(0) + 1) * lightOn.Width), (float)(halfScreenHeight + (font.LineSpacing * 3))),
+                new Vector2(screenX + 220 + (lightsOn.GetLength(0) + 1) * lightOn.Width, halfScreenHeight + (font.LineSpacing * 3)),
                 Color.White);
 
             spriteBatch.DrawString(
                 font,
                 "High Score: " + bestTimeAttackScore[(int)difficulty],
-                new Vector2((float)(screenX + 220 + (lightsOn.GetLength(0) + 1) * lightOn.Width), (float)(halfScreenHeight + (font.LineSpacing * 4))),
+                new Vector2(screenX + 220 + (lightsOn.GetLength(0) + 1) * lightOn.Width, halfScreenHeight + (font.LineSpacing * 4)),
                 Color.White);
 
             drawButtons("Flip", "Undo", "Skip", "Reset");
@@ -2091,16 +2091,16 @@ namespace LightsOff
                 {
                     if (lightsOn[x, y])
                     {
-                        spriteBatch.Draw(lightOn, new Vector2((float)(screenX + 220 + (x * lightOn.Width)), (float)(screenY + halfScreenHeight - 176 + (y * lightOn.Height))), Color.White);
+                        spriteBatch.Draw(lightOn, new Vector2(screenX + 220 + (x * lightOn.Width), screenY + halfScreenHeight - 176 + (y * lightOn.Height)), Color.White);
                     }
                     else
                     {
-                        spriteBatch.Draw(lightOff, new Vector2((float)(screenX + 220 + (x * lightOn.Width)), (float)(screenY + halfScreenHeight - 176 + (y * lightOn.Height))), Color.White);
+                        spriteBatch.Draw(lightOff, new Vector2(screenX + 220 + (x * lightOn.Width), screenY + halfScreenHeight - 176 + (y * lightOn.Height)), Color.White);
                     }
 
                     if (cursorX == x && cursorY == y)
                     {
-                        spriteBatch.Draw(selector, new Vector2((float)(screenX + 220 + (x * lightOn.Width)), (float)(screenY + halfScreenHeight - 176 + (y * lightOn.Height))), Color.White);
+                        spriteBatch.Draw(selector, new Vector2(screenX + 220 + (x * lightOn.Width), screenY + halfScreenHeight - 176 + (y * lightOn.Height)), Color.White);
                     }
                 }
             }
@@ -2114,8 +2114,8 @@ namespace LightsOff
             spriteBatch.DrawString(
                 font,
                 "Paused",
-                new Vector2((float)(screenX + halfScreenWidth - ((int)font.MeasureString("Paused").X / 2)),
-                (float)(screenY + halfScreenHeight - (pauseframe.Height / 2) + 10)),
+                new Vector2(screenX + halfScreenWidth - ((int)font.MeasureString("Paused").X / 2),
+                screenY + halfScreenHeight - (pauseframe.Height / 2) + 10),
                 Color.White);
 
             menus[(int)Menus.MENU_PAUSE].items[(int)PauseMenuItems.PAUSEMENU_SOUNDVOLUME].text = "Sound Volume: " + soundVolume;
@@ -2131,22 +2131,22 @@ namespace LightsOff
             spriteBatch.DrawString(
                 font,
                 "Your progress in this level",
-                new Vector2((float)(screenX + halfScreenWidth - ((int)font.MeasureString("Your progress in this level").X / 2)),
-                (float)(screenY + halfScreenHeight - (pauseframe.Height / 2) + 10)),
+                new Vector2(screenX + halfScreenWidth - ((int)font.MeasureString("Your progress in this level").X / 2),
+                screenY + halfScreenHeight - (pauseframe.Height / 2) + 10),
                 Color.White);
 
             spriteBatch.DrawString(
                 font,
                 "will be lost. Are you sure",
-                new Vector2((float)(screenX + halfScreenWidth - ((int)font.MeasureString("will be lost. Are you sure").X / 2)),
-                (float)(screenY + halfScreenHeight - (pauseframe.Height / 2) + font.LineSpacing + 10)),
+                new Vector2(screenX + halfScreenWidth - ((int)font.MeasureString("will be lost. Are you sure").X / 2),
+                screenY + halfScreenHeight - (pauseframe.Height / 2) + font.LineSpacing + 10),
                 Color.White);
 
             spriteBatch.DrawString(
                 font,
                 "you want to continue?",
-                new Vector2((float)(screenX + halfScreenWidth - ((int)font.MeasureString("you want to continue?").X / 2)),
-                (float)(screenY + halfScreenHeight - (pauseframe.Height / 2) + (font.LineSpacing * 2) + 10)),
+                new Vector2(screenX + halfScreenWidth - ((int)font.MeasureString("you want to continue?").X / 2),
+                screenY + halfScreenHeight - (pauseframe.Height / 2) + (font.LineSpacing * 2) + 10),
                 Color.White);
 
             drawMenu(Menus.MENU_CONFIRMBACKTOMAIN);
@@ -2173,15 +2173,15 @@ namespace LightsOff
             spriteBatch.DrawString(
                 font,
                 "Are you sure you",
-                new Vector2((float)(screenX + halfScreenWidth - ((int)font.MeasureString("Are you sure you").X / 2)),
-                (float)(screenY + halfScreenHeight - (pauseframe.Height / 2) + 10)),
+                new Vector2(screenX + halfScreenWidth - ((int)font.MeasureString("Are you sure you").X / 2),
+                screenY + halfScreenHeight - (pauseframe.Height / 2) + 10),
                 Color.White);
 
             spriteBatch.DrawString(
                 font,
                 "want to exit?",
-                new Vector2((float)(screenX + halfScreenWidth - ((int)font.MeasureString("want to exit?").X / 2)),
-                (float)(screenY + halfScreenHeight - (pauseframe.Height / 2) + font.LineSpacing + 10)),
+                new Vector2(screenX + halfScreenWidth - ((int)font.MeasureString("want to exit?").X / 2),
+                screenY + halfScreenHeight - (pauseframe.Height / 2) + font.LineSpacing + 10),
                 Color.White);
 
             drawMenu(Menus.MENU_CONFIRMEXIT);
@@ -2263,29 +2263,29 @@ namespace LightsOff
 
             if (buttonAText != null)
             {
-                spriteBatch.DrawString(font, buttonAText, new Vector2((float)(screenX + screenWidth) - font.MeasureString(buttonAText).X - 60, (float)(screenY + screenHeight - font.LineSpacing * yOffset)), Color.White);
-                spriteBatch.Draw(buttonA, new Vector2((float)(screenX + screenWidth - buttonA.Width / 2), (float)(screenY + screenHeight - font.LineSpacing * yOffset)), null, Color.White, 0f, new Vector2(0f, 0f), 0.4f, SpriteEffects.None, 1f);
+                spriteBatch.DrawString(font, buttonAText, new Vector2(screenX + screenWidth - font.MeasureString(buttonAText).X - 60, screenY + screenHeight - font.LineSpacing * yOffset), Color.White);
+                spriteBatch.Draw(buttonA, new Vector2(screenX + screenWidth - buttonA.Width / 2, screenY + screenHeight - font.LineSpacing * yOffset), null, Color.White, 0f, new Vector2(0f, 0f), 0.4f, SpriteEffects.None, 1f);
                 yOffset++;
             }
 
             if (buttonBText != null)
             {
-                spriteBatch.DrawString(font, buttonBText, new Vector2((float)(screenX + screenWidth) - font.MeasureString(buttonBText).X - 60, (float)(screenY + screenHeight - font.LineSpacing * yOffset)), Color.White);
-                spriteBatch.Draw(buttonB, new Vector2((float)(screenX + screenWidth - buttonB.Width / 2), (float)(screenY + screenHeight - font.LineSpacing * yOffset)), null, Color.White, 0f, new Vector2(0f, 0f), 0.4f, SpriteEffects.None, 1f);
+                spriteBatch.DrawString(font, buttonBText, new Vector2(screenX + screenWidth - font.MeasureString(buttonBText).X - 60, screenY + screenHeight - font.LineSpacing * yOffset), Color.White);
+                spriteBatch.Draw(buttonB, new Vector2(screenX + screenWidth - buttonB.Width / 2, screenY + screenHeight - font.LineSpacing * yOffset), null, Color.White, 0f, new Vector2(0f, 0f), 0.4f, SpriteEffects.None, 1f);
                 yOffset++;
             }
 
             if (buttonXText != null)
             {
-                spriteBatch.DrawString(font, buttonXText, new Vector2((float)(screenX + screenWidth) - font.MeasureString(buttonXText).X - 60, (float)(screenY + screenHeight - font.LineSpacing * yOffset)), Color.White);
-                spriteBatch.Draw(buttonX, new Vector2((float)(screenX + screenWidth - buttonX.Width / 2), (float)(screenY + screenHeight - font.LineSpacing * yOffset)), null, Color.White, 0f, new Vector2(0f, 0f), 0.4f, SpriteEffects.None, 1f);
+                spriteBatch.DrawString(font, buttonXText, new Vector2(screenX + screenWidth - font.MeasureString(buttonXText).X - 60, screenY + screenHeight - font.LineSpacing * yOffset), Color.White);
+                spriteBatch.Draw(buttonX, new Vector2(screenX + screenWidth - buttonX.Width / 2, screenY + screenHeight - font.LineSpacing * yOffset), null, Color.White, 0f, new Vector2(0f, 0f), 0.4f, SpriteEffects.None, 1f);
                 yOffset++;
             }
 
             if (buttonYText != null)
             {
-                spriteBatch.DrawString(font, buttonYText, new Vector2((float)(screenX + screenWidth) - font.MeasureString(buttonYText).X - 60, (float)(screenY + screenHeight - font.LineSpacing * yOffset)), Color.White);
-                spriteBatch.Draw(buttonY, new Vector2((float)(screenX + screenWidth - buttonY.Width / 2), (float)(screenY + screenHeight - font.LineSpacing * yOffset)), null, Color.White, 0f, new Vector2(0f, 0f), 0.4f, SpriteEffects.None, 1f);
+                spriteBatch.DrawString(font, buttonYText, new Vector2(screenX + screenWidth - font.MeasureString(buttonYText).X - 60, screenY + screenHeight - font.LineSpacing * yOffset), Color.White);
+                spriteBatch.Draw(buttonY, new Vector2(screenX + screenWidth - buttonY.Width / 2, screenY + screenHeight - font.LineSpacing * yOffset), null, Color.White, 0f, new Vector2(0f, 0f), 0.4f, SpriteEffects.None, 1f);
             }
         }
 
@@ -2547,7 +2547,7 @@ namespace LightsOff
 
             displayTrack = true;
             currentTrack = song;
-            trackPosition = new Vector2(screenX, (float)(screenY + screenHeight - font.LineSpacing));
+            trackPosition = new Vector2(screenX, screenY + screenHeight - font.LineSpacing);
             trackDisplayTime = 0;
         }
 
@@ -2557,7 +2557,7 @@ namespace LightsOff
         /// </summary>
         public void setMusicVolume(int volume)
         {
-            MediaPlayer.Volume = (float)volume * 0.005f;
+            MediaPlayer.Volume = volume * 0.005f;
         }
 
         /// <summary>
@@ -2565,7 +2565,7 @@ namespace LightsOff
         /// </summary>
         public void setSoundVolume(int volume)
         {
-            soundCategory.SetVolume((float)volume * 0.005f);
+            soundCategory.SetVolume(volume * 0.005f);
         }
 
         public void drawTrackName(Song currentTrack)

@@ -380,7 +380,7 @@ namespace LightsOff
             // Extended Euclid against modulus 2; u1 ends as the inverse when gcd is 1.
             while (u3 > 1)
             {
-                int q = (int)Math.Floor(((double)v3) / ((double)u3));
+                int q = (int)Math.Floor((double)v3 / u3);
 
                 v3 = v3 - u3 * q;
                 v1 = v1 - u1 * q;
