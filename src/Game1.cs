@@ -2223,8 +2223,6 @@ namespace LightsOff
             float offset = 0f;
             Color color;
 
-            offset = 0;
-
             // The hidden pause item is skipped without moving offset forward, so the remaining
             // items close the gap in the layout.
             for (int i = 0; i < menus[menuIndex].items.Length; i++)
